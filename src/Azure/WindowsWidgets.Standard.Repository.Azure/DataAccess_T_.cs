@@ -1,0 +1,26 @@
+using Microsoft.WindowsAzure.MobileServices;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace WindowsWidgets.Standard.Repository.Azure
+{
+    public static class DataAccess<T> where T : class
+    {
+        private static IMobileServiceTable<T> dataTable = Database.MobileService.GetTable<T>();
+
+        public static async Task<IEnumerable<T>> GetAll()
+        {
+            return await dataTable.ToListAsync();
+        }
+
+        public static void DeleteFolder(T deleteItem)
+        {
+            dataTable.DeleteAsync(deleteItem);
+        }
+
+        public static void Add(T newItem)
+        {
+            dataTable.InsertAsync(newItem);
+        }
+    }
+}

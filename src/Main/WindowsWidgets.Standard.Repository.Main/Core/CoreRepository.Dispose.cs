@@ -1,0 +1,10 @@
+namespace WindowsWidgets.Standard.Repository.Main.Core
+{
+    public class CoreRepositoryDBDispose
+    {
+        public CoreRepositoryDBDispose()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using WindowsWidgets.Standard.Repository.Main.Models.BLL.WIndowsWidgets.Entities.Core;
+
+namespace WindowsWidgets.Standard.Repository.Main.Models.BLL.WindowsWidgets.Entities
+{
+    public class ExtensionInstance : EntityBase
+    {
+        public bool IsEnabled { get; set; }
+        public string WidgetCatalogId { get; set; }
+        public string SkinCatalogId { get; set; }
+        public string WidgetData { get; set; }
+        public string SkinData { get; set; }
+    }
+}
