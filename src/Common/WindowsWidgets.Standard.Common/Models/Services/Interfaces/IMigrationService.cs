@@ -1,0 +1,8 @@
+namespace WindowsWidgets.Standard.Common.Models.Services.Interfaces
+{
+    public interface IMigrationService
+    {
+        void Migrate(bool isFirstRun);
+        void MigrateNotes();
+    }
+}
