@@ -92,7 +92,7 @@ namespace WindowsWidgets.Standard.Repository.Main.Core
         public bool ReplaceExisting<TEntity>(TEntity oldRecord, TEntity newRecord)
             where TEntity : class
         {
-            return true;
+            return Delete(oldRecord) && Insert(newRecord);
         }
 
         public bool UpdateExisting<TEntity>(TEntity updatedRecord)

@@ -8,6 +8,7 @@ using WindowsWidgets.Standard.Repository.Main.Models.DAL.WindowsWidgets.Entities
 using WindowsWidgets.Standard.Repository.Main.Models.DAL.WindowsWidgets.Queries;
 using WindowsWidgets.Standard.Repository.Main.Models.DAL.WindowsWidgets.Queries.Interfaces;
 using WindowsWidgets.Standard.Repository.Maps;
+using WindowsWidgets.Standard.Repository.Maps.Interfaces;
 using Unity;
 using WindowsWidgets.Standard.Common.Models.Services.Interfaces;
 
@@ -31,6 +32,8 @@ namespace WindowsWidgets.Standard.Repository.Main.Models.DAL.WindowsWidgets.Cont
             UnityContainer.RegisterSingleton<ILogQuery, LogQuery>();
             UnityContainer.RegisterSingleton<IExtensionInstanceQuery, ExtensionInstanceQuery>();
             UnityContainer.RegisterSingleton<IKeyValueSettingQuery, KeyValueSettingQuery>();
+            UnityContainer.RegisterSingleton<IMapping, Mapping>();
+            UnityContainer.RegisterInstance<IWidgetRepository>(this);
 
             GetNewContext().Database.Migrate();
         }
