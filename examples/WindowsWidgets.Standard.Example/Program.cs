@@ -65,32 +65,26 @@ namespace WindowsWidgets.Standard.Example
 
             Database.MobileService = new MobileServiceClient(args[1]);
             string run = Guid.NewGuid().ToString();
-            DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = "Dunes", Url = "https://example.org/dunes.jpg", Description = run });
-            DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = "Forest", Url = "https://example.org/forest.jpg", Description = run, ProVersion = true });
-            DataAccess<WidgetStoreFeatured>.Add(new WidgetStoreFeatured { StoreId = "9WZDNCRFJ3PR", Name = "Clock", Description = run, FeatureType = 1 });
+            await DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = "Dunes", Url = "https://example.org/dunes.jpg", Description = run });
+            await DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = "Forest", Url = "https://example.org/forest.jpg", Description = run, ProVersion = true });
+            await DataAccess<WidgetStoreFeatured>.Add(new WidgetStoreFeatured { StoreId = "9WZDNCRFJ3PR", Name = "Clock", Description = run, FeatureType = 1 });
 
-            var links = await WaitFor<WallpaperLink>(p => p.Description == run, 2);
+            var links = await OfThisRun<WallpaperLink>(p => p.Description == run);
             foreach (var link in links)
                 Console.WriteLine("wallpaper " + link.Id + " " + link.Name + " " + link.Url);
-            foreach (var featured in await WaitFor<WidgetStoreFeatured>(p => p.Description == run, 1))
+            foreach (var featured in await OfThisRun<WidgetStoreFeatured>(p => p.Description == run))
                 Console.WriteLine("featured " + featured.Id + " " + featured.Name + " " + featured.StoreId);
 
-            DataAccess<WallpaperLink>.DeleteFolder(links.First());
-            foreach (var link in await WaitFor<WallpaperLink>(p => p.Description == run, 1))
+            await DataAccess<WallpaperLink>.DeleteFolder(links.First());
+            foreach (var link in await OfThisRun<WallpaperLink>(p => p.Description == run))
                 Console.WriteLine("wallpaper left " + link.Id + " " + link.Name + " " + link.Url);
             return 0;
         }
 
-        private static async Task<List<T>> WaitFor<T>(Func<T, bool> ofThisRun, int count)
+        private static async Task<List<T>> OfThisRun<T>(Func<T, bool> ofThisRun)
             where T : class
         {
-            var items = new List<T>();
-            for (int i = 0; i < 100 && items.Count != count; i++)
-            {
-                await Task.Delay(50);
-                items = (await DataAccess<T>.GetAll()).Where(ofThisRun).ToList();
-            }
-            return items;
+            return (await DataAccess<T>.GetAll()).Where(ofThisRun).ToList();
         }
     }
 }

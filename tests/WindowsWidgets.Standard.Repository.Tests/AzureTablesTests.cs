@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.WindowsAzure.MobileServices;
 using WindowsWidgets.Standard.Repository.Azure;
@@ -19,25 +19,16 @@ namespace WindowsWidgets.Standard.Repository.Tests
             Database.MobileService = new MobileServiceClient(url);
 
             string name = Guid.NewGuid().ToString();
-            DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = name, Url = "first" });
-            DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = name, Url = "second" });
-            var links = await WaitForLinks(name, 2);
+            await DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = name, Url = "first" });
+            await DataAccess<WallpaperLink>.Add(new WallpaperLink { Name = name, Url = "second" });
+            var links = (await DataAccess<WallpaperLink>.GetAll()).Where(p => p.Name == name).ToList();
             Assert.Equal(2, links.Count);
             Assert.All(links, p => Assert.False(string.IsNullOrEmpty(p.Id)));
 
-            DataAccess<WallpaperLink>.DeleteFolder(links.Single(p => p.Url == "first"));
-            Assert.Equal("second", Assert.Single(await WaitForLinks(name, 1)).Url);
-        }
-
-        private static async Task<List<WallpaperLink>> WaitForLinks(string name, int count)
-        {
-            var links = new List<WallpaperLink>();
-            for (int i = 0; i < 100 && links.Count != count; i++)
-            {
-                await Task.Delay(50);
-                links = (await DataAccess<WallpaperLink>.GetAll()).Where(p => p.Name == name).ToList();
-            }
-            return links;
+            var first = links.Single(p => p.Url == "first");
+            await DataAccess<WallpaperLink>.DeleteFolder(first);
+            Assert.Equal("second", Assert.Single((await DataAccess<WallpaperLink>.GetAll()).Where(p => p.Name == name)).Url);
+            await Assert.ThrowsAsync<HttpRequestException>(() => DataAccess<WallpaperLink>.DeleteFolder(first));
         }
     }
 }

@@ -13,14 +13,14 @@ namespace WindowsWidgets.Standard.Repository.Azure
             return await dataTable.ToListAsync();
         }
 
-        public static void DeleteFolder(T deleteItem)
+        public static async Task DeleteFolder(T deleteItem)
         {
-            dataTable.DeleteAsync(deleteItem);
+            await dataTable.DeleteAsync(deleteItem);
         }
 
-        public static void Add(T newItem)
+        public static async Task Add(T newItem)
         {
-            dataTable.InsertAsync(newItem);
+            await dataTable.InsertAsync(newItem);
         }
     }
 }
